@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Tilemaps;
+
+
+[CreateAssetMenu]
+public class TileData : ScriptableObject
+{
+    public TileBase[] tiles;
+    public bool PlacementAllowed;
+}
