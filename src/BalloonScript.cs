@@ -17,7 +17,7 @@ public class BalloonScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Seeds the animator's Health value, which dart and ninja-star hits read and lower.
+        // Seeds the animator's Health value, which every hit reads and lowers.
         balloonanim.SetInteger("Health", balloonHealth);
     }
 
@@ -57,9 +57,7 @@ public class BalloonScript : MonoBehaviour
         {
             if(other.transform.GetComponent<EndPointScript>().health > 0)
             {
-                // Uses the balloonHealth field, which only cannonball hits lower; dart and star
-                // hits change only the animator value.
-                other.gameObject.GetComponent<EndPointScript>().health -= balloonHealth;
+                other.gameObject.GetComponent<EndPointScript>().health -= balloonanim.GetInteger("Health");
             }
             Destroy(gameObject);
         }

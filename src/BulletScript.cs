@@ -1,6 +1,6 @@
 /*
  * Moves a dart in a straight line toward where its target stood when it spawned. On hitting a
- * balloon it adds one to the score, lowers the Health value on the target's animator by one and
+ * balloon it adds one to the score, lowers the Health value on that balloon's animator by one and
  * pops the balloon when that value reaches zero. The dart tower calls SeekTarget right after
  * Instantiate and before Start runs, so target and anim are already set when Start computes the
  * direction.
@@ -21,10 +21,8 @@ public class BulletScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Direction and step length are fixed once here, using the first frame's deltaTime, so the
-        // dart does not turn to follow a moving balloon.
+        // Direction is fixed once here, so the dart does not turn to follow a moving balloon.
         dir = target.position - transform.position;
-        distanceThisFrame = speed * Time.deltaTime;
         damageB = 1;
     }
 
@@ -47,6 +45,7 @@ public class BulletScript : MonoBehaviour
         }
 
         //Gives forward motion to the bullet sprite in the direction of the target
+        distanceThisFrame = speed * Time.deltaTime;
         transform.Translate(dir.normalized * distanceThisFrame, Space.World);
 
         //Destroys bullets when they reach the outer bounds of the map 
@@ -74,15 +73,14 @@ public class BulletScript : MonoBehaviour
     {
         if (other.tag.Equals("Balloon"))
         {
+            anim = other.GetComponent<BalloonScript>().balloonanim;
             if (anim != null)
             {
                 //If the passed balloon has an Animator
                 //Handles money gain
                 GameObject.Find("Main Camera").GetComponent<GeneralScript>().score += damageB;
 
-                // Re-reads Health because other darts may have lowered it since SeekTarget. This
-                // is the target's animator, while Ondeath is called on the balloon that was
-                // actually hit.
+                // Reads Health at the hit, so damage from other darts since SeekTarget counts.
                 balloonHealth = anim.GetInteger("Health");
                 balloonHealth -= damageB;
                 anim.SetInteger("Health", balloonHealth);

@@ -2,8 +2,8 @@
  * Moves a cannonball straight toward its target's position at spawn time. On touching a balloon it
  * explodes, damaging up to maxballoonsdamaged balloons that a physics overlap finds inside
  * explosionRadius, and then destroys itself. Each damaged balloon gives one point of score and
- * loses one health from its BalloonScript field, which is mirrored into its animator. A balloon
- * whose health reaches zero is popped.
+ * loses one health from its animator's Health and from its BalloonScript field. A balloon whose
+ * health reaches zero is popped.
  */
 using UnityEngine;
 
@@ -23,7 +23,6 @@ public class CBallScript : MonoBehaviour
     void Start()
     {
         dir = target.position - transform.position;
-        distanceThisFrame = speed * Time.deltaTime;
         // Start overwrites the inspector values with radius 2, damage 1 and two balloons per
         // blast, so a hit takes the explode branch.
         explosionRadius = 2f;
@@ -47,6 +46,7 @@ public class CBallScript : MonoBehaviour
         }
 
         //Bullet coodinates are changed to move direction with speed respecting frames
+        distanceThisFrame = speed * Time.deltaTime;
         transform.Translate(dir.normalized * distanceThisFrame, Space.World);
 
         //Destroys the bullets if the screen boundaries are reached
@@ -94,9 +94,8 @@ public class CBallScript : MonoBehaviour
 
         if (anim != null)
         {
-            // Health is read from the BalloonScript field here rather than from the animator. The
-            // field drops by one, and the animator receives the field minus damageB.
-            int balloonHealth = other.transform.GetComponent<BalloonScript>().balloonHealth;
+            // Health is read from the animator, which dart and star hits lower too.
+            int balloonHealth = anim.GetInteger("Health");
             GameObject.Find("Main Camera").GetComponent<GeneralScript>().score += damageB;
 
             balloonHealth -= damageB;

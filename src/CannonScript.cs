@@ -179,10 +179,9 @@ public class CannonScript : MonoBehaviour
             {
                 //Hit is not null
                 //If the collider clicked is equal to an monkey
-                if (hit.transform != null && hit.transform.gameObject == cannons[i].gameObject)
+                if (hit.transform != null && hit.transform.gameObject == cannons[i].gameObject && cannons[i] == gameObject)
                 {
-                    // Uiready belongs to the cannon running this check, not to the one that was
-                    // clicked, and every active cannon runs this check every frame.
+                    // Only the clicked cannon takes its click, so Uiready is that cannon's own.
                     if(Input.GetMouseButtonDown(0))
                     {
                         cannons[i].GetComponent<CannonScript>().UI.transform.position = cannons[i].transform.position;

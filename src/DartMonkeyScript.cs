@@ -180,10 +180,9 @@ public class DartMonkeyScript : MonoBehaviour
             {
                 //Hit is not null
                 //If the collider clicked is equal to an monkey
-                if (hit.transform != null && hit.transform.gameObject == monkeys[i].gameObject)
+                if (hit.transform != null && hit.transform.gameObject == monkeys[i].gameObject && monkeys[i] == gameObject)
                 {
-                    // Uiready is a field of the tower executing this code, not of the tower that
-                    // was hit.
+                    // Only the clicked tower takes its click, so Uiready is that tower's own.
                     if(Input.GetMouseButtonDown(0))
                     {
                         monkeys[i].GetComponent<DartMonkeyScript>().UI.transform.position = monkeys[i].transform.position;

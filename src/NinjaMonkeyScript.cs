@@ -185,10 +185,9 @@ public class NinjaMonkeyScript : MonoBehaviour
             {
                 //Hit is not null
                 //If the collider clicked is equal to an monkey
-                if (hit.transform != null && hit.transform.gameObject == monkeys[i].gameObject)
+                if (hit.transform != null && hit.transform.gameObject == monkeys[i].gameObject && monkeys[i] == gameObject)
                 {
-                    // Uiready is held by whichever tower runs this method, and every active ninja
-                    // tower runs it each frame.
+                    // Only the clicked tower takes its click, so Uiready is that tower's own.
                     if(Input.GetMouseButtonDown(0))
                     {
                         monkeys[i].GetComponent<NinjaMonkeyScript>().UI.transform.position = monkeys[i].transform.position;

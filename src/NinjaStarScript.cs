@@ -1,7 +1,7 @@
 /*
  * Flies a ninja star straight toward its target's position at spawn time. Each balloon it touches
- * adds one to the score and lowers the Health on the target's animator by one, and the struck
- * balloon is popped when that value reaches zero. The star survives its first hit and is destroyed
+ * adds one to the score and lowers the Health on its animator by one, and the struck balloon is
+ * popped when that value reaches zero. The star survives its first hit and is destroyed
  * on its second.
  */
 using UnityEngine;
@@ -23,7 +23,6 @@ public class NinjaStarScript : MonoBehaviour
     void Start()
     {
         dir = target.position - transform.position;
-        distanceThisFrame = speed * Time.deltaTime;
         // Start overrides inspector values, giving two pops per star and damage 1.
         ammountBalloonspop = 2;
         damageB = 1;
@@ -47,6 +46,7 @@ public class NinjaStarScript : MonoBehaviour
         }
 
         //Ninja star coodinates are changed to move direction with speed respecting frames
+        distanceThisFrame = speed * Time.deltaTime;
         transform.Translate(dir.normalized * distanceThisFrame, Space.World);
 
         //Destroys the ninjas star if the screen boundaries are reached
@@ -73,14 +73,12 @@ public class NinjaStarScript : MonoBehaviour
     {
         if (other.tag.Equals("Balloon"))
         {
+            anim = other.GetComponent<BalloonScript>().balloonanim;
             if (anim != null)
             {
                 //If the passed balloon has an Animator
                 //Handles money gain
                 GameObject.Find("Main Camera").GetComponent<GeneralScript>().score += damageB;
-                // anim belongs to the balloon passed to SeekTarget, so hitting a second balloon
-                // lowers the first target's Health, while Ondeath is called on the balloon
-                // actually struck.
                 balloonHealth = anim.GetInteger("Health");
 
                 //Drecreases balloon health, resets its animator and changes max ammount of balloons

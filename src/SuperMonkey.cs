@@ -173,7 +173,7 @@ public class SuperMonkey : MonoBehaviour
 
             for (int i = 0; i < DartMonkeys.Length; i++)
             {
-                if (hit.transform != null && hit.transform.gameObject == DartMonkeys[i].gameObject && Input.GetMouseButtonDown(0))
+                if (hit.transform != null && hit.transform.gameObject == DartMonkeys[i].gameObject && DartMonkeys[i] == gameObject && Input.GetMouseButtonDown(0))
                 {
                     DartMonkeys[i].GetComponent<SuperMonkey>().UI.transform.position = DartMonkeys[i].transform.position;
                     DartMonkeys[i].GetComponent<SuperMonkey>().UI.GetComponentInChildren<Canvas>().enabled = true;

@@ -140,6 +140,37 @@ public class GameTests
     }
 
     [Fact]
+    public void A_dart_flies_at_its_speed_a_second_and_lowers_the_balloon_it_strikes()
+    {
+        Game();
+        var target = Balloon(-1.5f, 2.5f);
+        Plant("buy-dart", "3.5 2.5");
+        var tower = Tagged("DartMonkey").Single().GetComponent<DartMonkeyScript>();
+        for (int frame = 0; frame < 60 && tower.balloon == null; frame++) Do("wait 0");
+        Do("wait 0");
+        var struck = Balloon(1.5f, 2.5f);
+        var dart = Object.FindObjectOfType<BulletScript>().transform;
+        Host.Frame(0.001f);
+        var from = dart.position;
+        Host.Frame(0.05f);
+        Assert.Equal(1.5f, Vector3.Distance(from, dart.position), 3);
+        Do("wait 0.2");
+        Assert.Equal((4, 3), (target.balloonanim.GetInteger("Health"), struck.balloonanim.GetInteger("Health")));
+    }
+
+    [Fact]
+    public void A_balloon_at_the_end_point_takes_only_the_health_it_has_left()
+    {
+        Game();
+        var balloon = Balloon(6.5f, -2.5f);
+        Do("wait 0");
+        balloon.balloonanim.SetInteger("Health", 1);
+        balloon.transform.position = EndPoint.transform.position;
+        Do("wait 0");
+        Assert.Equal(4, EndPoint.health);
+    }
+
+    [Fact]
     public void Balloons_at_the_end_point_take_its_health_until_the_game_is_over()
     {
         Game();
@@ -171,6 +202,13 @@ public class GameTests
         Assert.False(canvas.enabled);
         Do("click -3.5 0.5");
         Assert.True(canvas.enabled);
+        Cash = 50;
+        Plant("buy-dart", "-3.5 -0.5");
+        var second = Tagged("DartMonkey").Single(t => t.transform.position.y < 0).GetComponent<DartMonkeyScript>().UI.GetComponentInChildren<Canvas>();
+        Do("click -3.5 -0.5");
+        Assert.Equal((true, false), (canvas.enabled, second.enabled));
+        Do("click -3.5 0.5");
+        Assert.Equal((false, false), (canvas.enabled, second.enabled));
     }
 
     [Fact]
@@ -268,11 +306,10 @@ public class GameTests
     {
         Game();
         Plant("buy-ninja", "3.5 2.5");
-        Balloon(1.5f, 2.5f);
-        Balloon(0f, 2.5f);
-        Balloon(-1.5f, 2.5f);
+        var balloons = new[] { Balloon(1.5f, 2.5f), Balloon(0f, 2.5f), Balloon(-1.5f, 2.5f) };
         Do("wait 0.7");
         Assert.Equal(2, Cash);
+        Assert.Equal(new[] { 3, 3, 4 }, balloons.Select(b => b.balloonanim.GetInteger("Health")));
     }
 
     [Fact]
@@ -283,8 +320,12 @@ public class GameTests
         Do("wait 0");
         Plant("buy-cannon", "3.5 2.5");
         var balloons = new[] { Balloon(1.5f, 2.5f), Balloon(1.5f, 3.5f), Balloon(1.5f, 1.5f) };
+        Do("wait 0");
+        // Darts have left each balloon with 2 health.
+        foreach (var balloon in balloons) balloon.balloonanim.SetInteger("Health", 2);
         Do("wait 1");
         Assert.Equal(2, Cash);
         Assert.Equal(new[] { 3, 3, 4 }, balloons.Select(b => b.balloonHealth).OrderBy(h => h));
+        Assert.Equal(new[] { 1, 1, 2 }, balloons.Select(b => b.balloonanim.GetInteger("Health")).OrderBy(h => h));
     }
 }
