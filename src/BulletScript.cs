@@ -2,8 +2,7 @@
  * Moves a dart in a straight line toward where its target stood when it spawned. On hitting a
  * balloon it adds one to the score, lowers the Health value on that balloon's animator by one and
  * pops the balloon when that value reaches zero. The dart tower calls SeekTarget right after
- * Instantiate and before Start runs, so target and anim are already set when Start computes the
- * direction.
+ * Instantiate and before Start runs, so target is already set when Start computes the direction.
  */
 using UnityEngine;
 
@@ -29,8 +28,6 @@ public class BulletScript : MonoBehaviour
     public void SeekTarget(Transform _target)
     {
         target = _target;
-        anim = _target.GetComponent<BalloonScript>().balloonanim;
-        balloonHealth = anim.GetInteger("Health");
     }
 
     // Update is called once per frame
@@ -80,7 +77,7 @@ public class BulletScript : MonoBehaviour
                 //Handles money gain
                 GameObject.Find("Main Camera").GetComponent<GeneralScript>().score += damageB;
 
-                // Reads Health at the hit, so damage from other darts since SeekTarget counts.
+                // Reads Health at the hit, so damage from other darts counts.
                 balloonHealth = anim.GetInteger("Health");
                 balloonHealth -= damageB;
                 anim.SetInteger("Health", balloonHealth);

@@ -31,9 +31,6 @@ public class NinjaStarScript : MonoBehaviour
     public void SeekTarget(Transform _target)
     {
         target = _target;
-        // Only the animator is kept, and health is read when a hit happens, so damage dealt by
-        // other stars in the meantime is counted.
-        anim = _target.GetComponent<BalloonScript>().balloonanim;
     }
 
     // Update is called once per frame
