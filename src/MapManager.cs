@@ -43,10 +43,9 @@ public class MapManager : MonoBehaviour
     {
         Vector3Int gridPos = map.WorldToCell(worldPos);
         TileBase tile = map.GetTile(gridPos);
-        TileBase priortile = map.GetTile(gridPos);
         if (tile == null)
             return false;
-        return dataFromTiles[priortile].PlacementAllowed;
+        return dataFromTiles[tile].PlacementAllowed;
 
     }
 
