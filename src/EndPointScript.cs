@@ -31,11 +31,11 @@ public class EndPointScript : MonoBehaviour
     public void GameOver()
     {
         gameover.GetComponent<SpriteRenderer>().enabled = true;
-        GameObject[] SuperMonkey = GameObject.FindGameObjectsWithTag("SuperMonkey");
-        for(int i = 0; i < SuperMonkey.Length; i++)
+        GameObject[] SuperMonkeys = GameObject.FindGameObjectsWithTag("SuperMonkey");
+        for(int i = 0; i < SuperMonkeys.Length; i++)
         {
-            SuperMonkey[i].GetComponent<SuperMonkey>().enabled = false;
-            SuperMonkey[i].GetComponent<SuperMonkey>().UI.GetComponent<UIScript>().enabled = false;
+            SuperMonkeys[i].GetComponent<SuperMonkey>().enabled = false;
+            SuperMonkeys[i].GetComponent<SuperMonkey>().UI.GetComponent<UIScript>().enabled = false;
         }
         GameObject[] DartMonkeys = GameObject.FindGameObjectsWithTag("DartMonkey");
         for (int i = 0; i < DartMonkeys.Length; i++)

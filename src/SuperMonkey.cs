@@ -169,19 +169,19 @@ public class SuperMonkey : MonoBehaviour
         {
 
 
-            GameObject[] DartMonkeys = GameObject.FindGameObjectsWithTag("SuperMonkey");
+            GameObject[] SuperMonkeys = GameObject.FindGameObjectsWithTag("SuperMonkey");
 
-            for (int i = 0; i < DartMonkeys.Length; i++)
+            for (int i = 0; i < SuperMonkeys.Length; i++)
             {
-                if (hit.transform != null && hit.transform.gameObject == DartMonkeys[i].gameObject && DartMonkeys[i] == gameObject && Input.GetMouseButtonDown(0))
+                if (hit.transform != null && hit.transform.gameObject == SuperMonkeys[i].gameObject && SuperMonkeys[i] == gameObject && Input.GetMouseButtonDown(0))
                 {
-                    DartMonkeys[i].GetComponent<SuperMonkey>().UI.transform.position = DartMonkeys[i].transform.position;
-                    DartMonkeys[i].GetComponent<SuperMonkey>().UI.GetComponentInChildren<Canvas>().enabled = true;
+                    SuperMonkeys[i].GetComponent<SuperMonkey>().UI.transform.position = SuperMonkeys[i].transform.position;
+                    SuperMonkeys[i].GetComponent<SuperMonkey>().UI.GetComponentInChildren<Canvas>().enabled = true;
 
                     if (Input.GetMouseButtonDown(0) && Uiready == true)
 
                     {
-                        DartMonkeys[i].GetComponent<SuperMonkey>().UI.GetComponentInChildren<Canvas>().enabled = false;
+                        SuperMonkeys[i].GetComponent<SuperMonkey>().UI.GetComponentInChildren<Canvas>().enabled = false;
                         Uiready = false;
                         break;
                     }
