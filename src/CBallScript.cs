@@ -116,10 +116,10 @@ public class CBallScript : MonoBehaviour
         // OverlapSphere returns colliders in no set order, so when more balloons are inside the
         // radius the two that are damaged are not picked by distance. For example, with three
         // balloons within 2 units, only the first two in the array lose health.
-        Collider [] collidersAffecte = Physics.OverlapSphere(transform.position, explosionRadius);
+        Collider [] collidersAffected = Physics.OverlapSphere(transform.position, explosionRadius);
         //For each collider hit with the explosion radius
         //We access the balloon obj
-        foreach (Collider nearobj in collidersAffecte)
+        foreach (Collider nearobj in collidersAffected)
         {
             if (nearobj.tag == "Balloon" && balloonsAffected > 0)
             {

@@ -114,9 +114,9 @@ public class CannonScript : MonoBehaviour
     {
 
         //Creates a copy on prefab
-        GameObject dartGO = Instantiate(dart, shootingPoint.transform.position, shootingPoint.transform.rotation);
-        SetCannonballActive(dartGO);
-        CBallScript cannonball = dartGO.GetComponent<CBallScript>();
+        GameObject cannonballGO = Instantiate(dart, shootingPoint.transform.position, shootingPoint.transform.rotation);
+        SetCannonballActive(cannonballGO);
+        CBallScript cannonball = cannonballGO.GetComponent<CBallScript>();
 
         if (cannonball != null)
         {
@@ -204,12 +204,12 @@ public class CannonScript : MonoBehaviour
         }
     }
 
-    void SetCannonballActive(GameObject newdart)
+    void SetCannonballActive(GameObject newCannonball)
     {
         //Turns all cannonballs components ON that
         //may had been turned of for other cannonballse using the pool
-        newdart.GetComponent<MeshRenderer>().enabled = true;
-        newdart.GetComponent<CBallScript>().enabled = true;
-        newdart.GetComponent<SphereCollider>().enabled = true;
+        newCannonball.GetComponent<MeshRenderer>().enabled = true;
+        newCannonball.GetComponent<CBallScript>().enabled = true;
+        newCannonball.GetComponent<SphereCollider>().enabled = true;
     }
 }

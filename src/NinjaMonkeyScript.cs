@@ -209,13 +209,13 @@ public class NinjaMonkeyScript : MonoBehaviour
 
         }
     }
-    void SetNinjaStarActive(GameObject newdart)
+    void SetNinjaStarActive(GameObject newStar)
     {
         //Turns all ninja stars components ON that
         //may had been turned of for other stars using the pool
-        newdart.GetComponent<SpriteRenderer>().enabled = true;
-        newdart.GetComponent<NinjaStarScript>().enabled = true;
-        newdart.GetComponent<BoxCollider>().enabled = true;
+        newStar.GetComponent<SpriteRenderer>().enabled = true;
+        newStar.GetComponent<NinjaStarScript>().enabled = true;
+        newStar.GetComponent<BoxCollider>().enabled = true;
     }
 
     void SetNinjaStarInactive()

@@ -91,8 +91,8 @@ public class SuperMonkey : MonoBehaviour
     //calculation to compute the angle from the dart
     void MonkeyLookatBalloon()
     {
-        Vector2 ogAngle = balloon.position - transform.position; //ogangle is the vector towards the balloon
-        Quaternion newAngle = Quaternion.AngleAxis(Mathf.Atan2(ogAngle.y, ogAngle.x) * Mathf.Rad2Deg, Vector3.forward); //depends with the sprites in the game 
+        Vector2 dif = balloon.position - transform.position; //dif is the vector towards the balloon
+        Quaternion newAngle = Quaternion.AngleAxis(Mathf.Atan2(dif.y, dif.x) * Mathf.Rad2Deg, Vector3.forward); //depends with the sprites in the game 
         //newAngle is updated so it would look towards the balloon
         transform.rotation = Quaternion.Slerp(transform.rotation, newAngle, speed * Time.deltaTime); //to smooth the update to newAngle towards the balloon 
     }
@@ -111,12 +111,12 @@ public class SuperMonkey : MonoBehaviour
      */
     void Shoot()
     {
-        GameObject info = Instantiate(dart, shootingPoint.transform.position, shootingPoint.transform.rotation);
-        BulletScript bullets = info.GetComponent<BulletScript>();
+        GameObject dartGO = Instantiate(dart, shootingPoint.transform.position, shootingPoint.transform.rotation);
+        BulletScript bullet = dartGO.GetComponent<BulletScript>();
 
-        if (bullets != null)
+        if (bullet != null)
         {
-            bullets.SeekTarget(balloon);
+            bullet.SeekTarget(balloon);
         }
 
     }
